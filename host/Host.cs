@@ -75,7 +75,7 @@ public static class Host
 			Console.WriteLine(path
 				+ (text != null ? " \"" + text.text + "\"" : "")
 				+ (image?.sprite != null ? " [" + image.sprite.name + "]" : "")
-				+ (image?.color.a < 1 ? $" fade {image.color.a:f2}" : "")
+				+ (image != null && !image.color.Equals(new Color(1, 1, 1, 1)) ? $" fade {image.color.a:f2}" : "")
 				+ (turn != 0 ? $" turned {(turn > 180 ? turn - 360 : turn):f0}" : "")
 				+ (o.GetComponent<Animation>()?.isPlaying == true ? " animating" : "")
 				+ (o.GetComponent<Camera>() is Camera camera ? $" size {camera.orthographicSize:f2}" : "")

@@ -27,8 +27,8 @@ public static class Host
 	public static void Do(string line)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
 		Engine.StartScripts();
+		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
 		switch (words.FirstOrDefault())
 		{
 			case null:

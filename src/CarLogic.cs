@@ -146,8 +146,8 @@ public class CarLogic : MonoBehaviour {
 			GetComponentInParent<SetLevel>().PlayLow(false);
 		}
 
-		// mCrash is set once here. From then on FixedUpdate takes its stop branch and starts the
-		// end-of-run sequence.
+		// mCrash is set once here. From then on FixedUpdate takes its stop branch, and its first
+		// step sets mCrash to 2 and starts the end-of-run sequence once.
 		if((mFuel<=0 && mCrash==0)){
 			motorBack.motorSpeed=0.01f;
 			mCrash=1;
@@ -236,7 +236,7 @@ public class CarLogic : MonoBehaviour {
 				wheelJoints[0].motor = motorBack;
 				wheelJoints[1].motor = motorBack;
 				gameObject.GetComponent<Rigidbody2D>().angularDrag=0.1f;
-				StartCoroutine(Over());
+				if(mCrash==1){	mCrash=2;	StartCoroutine(Over());	}
 			}
 		}
 	}

@@ -90,6 +90,7 @@ public class CarShop : MonoBehaviour {
 		// Only an owned car becomes the selection, so upgrades never apply to a locked car.
 		if(CarPrize[mSelNo]==0){ CarSel=mSelNo; }
 		if(CarPrize[mSelNo]==0 && CarLogic.mTotalCoin>=UpGradePrize[CarSel,no]){
+			bool isFull=UpdateCnt[CarSel,no]>9;
 			switch(no){
 				case 0:
 					if(UpdateCnt[CarSel,0]<=9){
@@ -138,9 +139,11 @@ public class CarShop : MonoBehaviour {
 			}
 
 			// Each purchase raises that upgrade's price by 100 plus its index plus 1, for example
-			// engine 1000 becomes 1101.
-			UpGradePrize[CarSel,no]+=100+(no+1);
-			PlayerPrefs.SetInt(CarSel+"UpGradePrize"+no, UpGradePrize[CarSel,no]);
+			// engine 1000 becomes 1101. A tap on a "Full" upgrade buys nothing and leaves it.
+			if(!isFull){
+				UpGradePrize[CarSel,no]+=100+(no+1);
+				PlayerPrefs.SetInt(CarSel+"UpGradePrize"+no, UpGradePrize[CarSel,no]);
+			}
 			PlayerPrefs.SetInt(CarSel+"UpdateCnt"+no, UpdateCnt[CarSel,no]);
 			PlayerPrefs.SetInt("TotalCoin", CarLogic.mTotalCoin);
 		}else{ GameUi.isVideoShow=true;	}

@@ -216,9 +216,9 @@ public class CarLogic : MonoBehaviour {
 					// When coasting, the clamp bound of 0 keeps friction from pushing speed past
 					// zero into the other direction. A slope can still pull it away from 0.
 					if ((dir == 0 && motorBack.motorSpeed < 0) || (dir == 0 && motorBack.motorSpeed == 0 && slope<0) ){
-						motorBack.motorSpeed =Mathf.Clamp(motorBack.motorSpeed -((decelerationRate*1- gravity*Mathf.Sin(slope* Mathf.PI/180) * 100))* Time.deltaTime,maxFwdSpeed, 0);
+						motorBack.motorSpeed =Mathf.Clamp(motorBack.motorSpeed -((decelerationRate- gravity*Mathf.Sin(slope* Mathf.PI/180) * 100))* Time.deltaTime,maxFwdSpeed, 0);
 					} else if ((dir == 0 && motorBack.motorSpeed > 0) || (dir == 0 && motorBack.motorSpeed == 0 && slope>0)) {
-						motorBack.motorSpeed = Mathf.Clamp(motorBack.motorSpeed -((-decelerationRate*1- gravity*Mathf.Sin(slope* Mathf.PI/180) * 100)) * Time.deltaTime, 0, maxBwdSpeed);
+						motorBack.motorSpeed = Mathf.Clamp(motorBack.motorSpeed -((-decelerationRate- gravity*Mathf.Sin(slope* Mathf.PI/180) * 100)) * Time.deltaTime, 0, maxBwdSpeed);
 					}
 
 				// JointMotor2D is a struct, so the changed copy must be written back to both

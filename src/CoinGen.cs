@@ -23,7 +23,7 @@ public class CoinGen : MonoBehaviour {
 		int rnd=Random.Range(2, 5);		
 		for(int i=0;i<rnd;i++){
 			Vector3 pos=mPlayer.transform.position;
-			pos.x=pos.x+(float)(30f)+(i*1);
+			pos.x=pos.x+30f+i;
 			pos.z=2;
 			pos.y=15;
 			GameObject mGameObject=Instantiate(mCoin,new Vector3(0,0,0),Quaternion.identity);

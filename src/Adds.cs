@@ -125,8 +125,6 @@ public class AdManager
     /// </summary>
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
         CarLogic.mTotalCoin += 2000;
         GameUi.isVideoShow = false;
     }

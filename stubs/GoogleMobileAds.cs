@@ -20,8 +20,6 @@ public class AdRequest
 
 public class Reward : System.EventArgs
 {
-	public string Type;
-	public double Amount;
 }
 
 public class BannerView
@@ -62,7 +60,7 @@ public class RewardBasedVideoAd
 	{
 		mLoaded = false;
 		System.Console.WriteLine("ad: rewarded video shown");
-		OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+		OnAdRewarded?.Invoke(this, new Reward());
 		OnAdClosed?.Invoke(this, System.EventArgs.Empty);
 	}
 }

@@ -41,7 +41,7 @@ public class CarLogic : MonoBehaviour {
 
 	public static int[] mWorldBest=new int[4];
 
-	float tmp=100f;
+	float mToBest=100f;
 
 	public static bool isPetrolTaken=false;
 	public static Vector2 mPetrolPos;
@@ -154,12 +154,12 @@ public class CarLogic : MonoBehaviour {
 			GetComponentInParent<SetLevel>().PlayLow(false);
 		}
 
-		// This uses tmp from the previous frame. Its start value of 100 lets the "to best" panel
-		// show on the first frame when a best exists.
-		Canvas.transform.GetChild(7).gameObject.SetActive(mWorldBest[CarShop.mWorldNo]>0 && tmp>0);
-		tmp=mWorldBest[CarShop.mWorldNo]-mCurDis;
-		Canvas.transform.GetChild(7).GetChild(0).GetComponent<Text>().text=tmp.ToString("f0")+" M";
-		if(mWorldBest[CarShop.mWorldNo]>0 && tmp<=0){
+		// This uses mToBest from the previous frame. Its start value of 100 lets the "to best"
+		// panel show on the first frame when a best exists.
+		Canvas.transform.GetChild(7).gameObject.SetActive(mWorldBest[CarShop.mWorldNo]>0 && mToBest>0);
+		mToBest=mWorldBest[CarShop.mWorldNo]-mCurDis;
+		Canvas.transform.GetChild(7).GetChild(0).GetComponent<Text>().text=mToBest.ToString("f0")+" M";
+		if(mWorldBest[CarShop.mWorldNo]>0 && mToBest<=0){
 			Canvas.transform.GetChild(8).gameObject.SetActive(true);
 			if(!Canvas.transform.GetChild(8).GetComponent<Animation>().isPlaying){
 				Canvas.transform.GetChild(8).GetComponent<Animation>().Play();	
